@@ -58,6 +58,7 @@ namespace WinFormsApp1
                 images_path=Properties.Settings.Default.imagesPath;
                 maturityRating = Properties.Settings.Default.maturityRating;
                 privateUploadFlag = Properties.Settings.Default.privateUploadFlag;
+                the_rest_url = System.Configuration.ConfigurationManager.AppSettings["restUrl"] ?? the_rest_url;
             }
             catch (Exception ex)
             {

@@ -24,7 +24,7 @@ namespace WinFormsApp1
 
         [DisplayName("Directory Path")]
         [Description("Select a directory path.")]
-        [Editor(typeof(FolderNameEditor), typeof(UITypeEditor))]
+        [Editor(typeof(DirectoryPathEditor), typeof(UITypeEditor))]
         
         public string path
         {
