@@ -37,6 +37,9 @@ namespace WinFormsApp1
 
         private int maturityRating = 17;
         private FileSystemWatcher watcher;
+        // Each path and size that the watcher has sent, so further Changed events for the same
+        // image, such as a touch, upload nothing.
+        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, bool> uploadedFiles = new System.Collections.Concurrent.ConcurrentDictionary<string, bool>();
 
         /// <summary>
         /// One shared client serves both the Upload button and the watcher's background uploads, so
@@ -298,7 +301,7 @@ namespace WinFormsApp1
 
                 }
             }
-
+            myform.Dispose();
 
 
 
@@ -331,7 +334,7 @@ namespace WinFormsApp1
                 var payload = new UploadImagePayload
                 {
                     fileName = theFileName,
-                    fileType = "image/png",
+                    fileType = ImageMimeType(theFileName),
                     handle = acount_handle,
                     authkey = auth_key,
                     maturityRating = maturityRating,
@@ -348,7 +351,7 @@ namespace WinFormsApp1
                         var responseContent = await response.Content.ReadAsStringAsync();
                         var form = new MultipartFormDataContent();
                         var fileContent = new ByteArrayContent(System.IO.File.ReadAllBytes(theFileName));
-                        fileContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("image/png");
+                        fileContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(payload.fileType);
 
 
                         // A reply without "url" throws here and ends in the catch with Code
@@ -374,9 +377,9 @@ namespace WinFormsApp1
                             MessageBox.Show("There was a problem uploading image. Code Whale-1");
                             return;
                         }
-                        // The file part is added after all fields and is always named image.png,
-                        // whatever the source file is called.
-                        form.Add(fileContent, "file", "image.png");
+                        // The file part is added after all fields and is named image.png or image.jpeg
+                        // after its type, whatever the source file is called.
+                        form.Add(fileContent, "file", payload.fileType.Replace('/', '.'));
 
                         // Making a request to upload the file
                         var uploadResponse = await client.PostAsync(uploadUrl, form);
@@ -438,8 +441,11 @@ namespace WinFormsApp1
                 }
 
 
-                // Image.FromFile keeps the file open while the picture is shown.
+                // Image.FromFile keeps the file open while the picture is shown, so the picture it
+                // replaces is disposed.
+                var shownImage = pictureBox.Image;
                 pictureBox.Image = Image.FromFile(theFileName);
+                shownImage?.Dispose();
                 pictureBox.SizeMode = PictureBoxSizeMode.Zoom;
                 
 
@@ -517,6 +523,9 @@ namespace WinFormsApp1
 
                 try
                 {
+                    // Keyed by size too, as a half-written JPEG decodes and its finished file must
+                    // still go.
+                    if (!uploadedFiles.TryAdd(fullPath + "|" + new FileInfo(fullPath).Length, true)) { return; }
                     String url = the_rest_url + "webupload";
 
 
@@ -528,7 +537,7 @@ namespace WinFormsApp1
                     var payload = new UploadImagePayload
                     {
                         fileName = fullPath,
-                        fileType = "image/png",
+                        fileType = ImageMimeType(fullPath),
                         handle = acount_handle,
                         authkey = auth_key,
                         maturityRating = maturityRating,
@@ -544,7 +553,7 @@ namespace WinFormsApp1
                             var responseContent = await response.Content.ReadAsStringAsync();
                             var form = new MultipartFormDataContent();
                             var fileContent = new ByteArrayContent(System.IO.File.ReadAllBytes(fullPath));
-                            fileContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("image/png");
+                            fileContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(payload.fileType);
 
 
                             var apiResult = JsonConvert.DeserializeObject<JObject>(responseContent);
@@ -579,7 +588,7 @@ namespace WinFormsApp1
                                     MessageBox.Show("There was a problem uploading image. Code Whaleshark-1");
                                     return;
                                 }
-                                form.Add(fileContent, "file", "image.png");
+                                form.Add(fileContent, "file", payload.fileType.Replace('/', '.'));
 
                                 // Making a request to upload the file
                                 var uploadResponse = await client.PostAsync(uploadUrl, form);
@@ -656,6 +665,17 @@ namespace WinFormsApp1
             catch (Exception)
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// image/jpeg or image/png, from the decoded format of a file that IsImageFile accepts.
+        /// </summary>
+        static string ImageMimeType(string filePath)
+        {
+            using (var img = Image.FromFile(filePath))
+            {
+                return img.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Jpeg) ? "image/jpeg" : "image/png";
             }
         }
 

@@ -43,6 +43,13 @@ namespace Tests
                 Assert.Contains("watched.png", list.Items.Cast<string>());
                 Assert.Equal(File.ReadAllBytes(png), server.Stored(png).bytes);
                 Assert.Null(server.Stored(Path.Combine(folder, "notes.txt")).record);
+
+                // Touching the sent image again raises more Changed events but sends nothing more.
+                var listed = list.Items.Count;
+                File.SetLastWriteTime(png, DateTime.Now.AddMinutes(1));
+                Assert.True(WaitFor(() => list.Items.Count > listed), "no event for the touched image");
+                WaitFor(() => false, 1000);
+                Assert.Single(Directory.GetFiles(server.Storage, "*.json"), json => File.ReadAllText(json).Contains("watched.png"));
             }
             finally { Close(form); }
         }
