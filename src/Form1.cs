@@ -28,7 +28,7 @@ namespace WinFormsApp1
         private String the_rest_url = "https://api.uploader.example/ProdV1/";
         private String dev_the_rest_url = "https://dev.uploader.example/dev/";
 
-        private String acount_handle = "";
+        private String account_handle = "";
         private String auth_key = "";
         private String images_path = "";
         public TextBox statusTextBox { get; private set; }
@@ -57,7 +57,7 @@ namespace WinFormsApp1
             try
             {
                 auth_key=Properties.Settings.Default.authKey;
-                acount_handle=Properties.Settings.Default.handle;
+                account_handle=Properties.Settings.Default.handle;
                 images_path=Properties.Settings.Default.imagesPath;
                 maturityRating = Properties.Settings.Default.maturityRating;
                 privateUploadFlag = Properties.Settings.Default.privateUploadFlag;
@@ -69,7 +69,7 @@ namespace WinFormsApp1
             }
 
             Boolean mustFixIn = false;
-            if (string.IsNullOrEmpty(images_path) || string.IsNullOrEmpty(auth_key) || string.IsNullOrEmpty(acount_handle)) 
+            if (string.IsNullOrEmpty(images_path) || string.IsNullOrEmpty(auth_key) || string.IsNullOrEmpty(account_handle)) 
             { 
                 mustFixIn= true;
             }
@@ -120,8 +120,8 @@ namespace WinFormsApp1
                     watcher.IncludeSubdirectories = true; // Include subdirectories
 
                     // Subscribe to file change and rename events
-                    watcher.Changed += OnFileCreated;
-                    watcher.Renamed += OnFileCreated;
+                    watcher.Changed += OnFileChanged;
+                    watcher.Renamed += OnFileChanged;
                     watcher.EnableRaisingEvents = true;
                 }
             }
@@ -253,7 +253,7 @@ namespace WinFormsApp1
             properties myform = new properties();
             
             var mysettings = new MySettings();
-            mysettings.handle = acount_handle;
+            mysettings.handle = account_handle;
             mysettings.authkey = auth_key;
             mysettings.path = images_path;
             mysettings.privateUploadFlag = privateUploadFlag;
@@ -292,7 +292,7 @@ namespace WinFormsApp1
                     // old folder.
                     Properties.Settings.Default.Save();
 
-                    acount_handle = mysettings.handle;
+                    account_handle = mysettings.handle;
                     auth_key = mysettings.authkey;
                     images_path = mysettings.path;
                     maturityRating = mysettings.maturityRating;
@@ -335,7 +335,7 @@ namespace WinFormsApp1
                 {
                     fileName = theFileName,
                     fileType = ImageMimeType(theFileName),
-                    handle = acount_handle,
+                    handle = account_handle,
                     authkey = auth_key,
                     maturityRating = maturityRating,
                     visibility = visibility
@@ -485,7 +485,7 @@ namespace WinFormsApp1
         /// <summary>
         /// Runs on the watcher's thread, once for each Changed or Renamed event.
         /// </summary>
-        private void OnFileCreated(object sender, FileSystemEventArgs e)
+        private void OnFileChanged(object sender, FileSystemEventArgs e)
         {
             
             if (Directory.Exists(e.FullPath))
@@ -538,7 +538,7 @@ namespace WinFormsApp1
                     {
                         fileName = fullPath,
                         fileType = ImageMimeType(fullPath),
-                        handle = acount_handle,
+                        handle = account_handle,
                         authkey = auth_key,
                         maturityRating = maturityRating,
                         visibility = visibility

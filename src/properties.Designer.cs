@@ -51,7 +51,7 @@ namespace WinFormsApp1
             okButton.TabIndex = 1;
             okButton.Text = "OK";
             okButton.UseVisualStyleBackColor = true;
-            okButton.Click += button1_Click;
+            okButton.Click += okButton_Click;
             // 
             // cancelButton
             // 

@@ -31,7 +31,7 @@ namespace WinFormsApp1
             return settings;
         }
        
-        private void button1_Click(object sender, EventArgs e)
+        private void okButton_Click(object sender, EventArgs e)
         {
             // Form1 reads DialogResult after ShowDialog returns, and only OK leads to saving.
             this.DialogResult = DialogResult.OK;
