@@ -110,8 +110,7 @@ namespace WinFormsApp1
             {
                 if (Directory.Exists(images_path))
                 {
-                    var watchpath = images_path;
-                    watcher = new FileSystemWatcher(watchpath);
+                    watcher = new FileSystemWatcher(images_path);
 
                     // Watch all files
                     watcher.Filter = "*.*";
@@ -463,11 +462,11 @@ namespace WinFormsApp1
             if (image.Width > image.Height) // Landscape
             {
                 newWidth = maxWidth;
-                newHeight = (int)(((float)maxWidth / (float)image.Width) * image.Height);
+                newHeight = (int)((float)maxWidth / image.Width * image.Height);
             }
             else // Portrait or square
             {
-                newWidth = (int)(((float)maxHeight / (float)image.Height) * image.Width);
+                newWidth = (int)((float)maxHeight / image.Height * image.Width);
                 newHeight = maxHeight;
             }
 
