@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Reflection.Metadata;
 using System.Media;
 using System.Net;
 using System.Text;
@@ -10,7 +9,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO.Pipes;
 using System.Text.Json;
-using System.Net.Http.Json;
 using System.ComponentModel.Design;
 using static System.Net.WebRequestMethods;
 

@@ -1,4 +1,3 @@
-using System.Reflection.Metadata;
 using System.Windows.Forms;
 
 namespace WinFormsApp1
